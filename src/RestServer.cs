@@ -10,7 +10,7 @@ namespace Barcode2WinPro
         public event RestReceivedEventHandler? RestReceived;
 
         private readonly HttpListener listener;
-        private readonly Thread listenThread;
+        private Thread listenThread;
         private bool disposed;
 
         public RestServer()
@@ -28,6 +28,7 @@ namespace Barcode2WinPro
                 listener.Prefixes.Clear();
                 listener.Prefixes.Add($"http://*:{port}/");
                 listener.Start();
+                listenThread = new Thread(startlistener);
                 listenThread.Start();
             }
         }
@@ -107,13 +108,21 @@ namespace Barcode2WinPro
                     if (RestReceived != null)
                     {
                         Delegate[] delegates = RestReceived.GetInvocationList();
-                        foreach (Delegate handler in delegates)
+                        try
                         {
-                            ISynchronizeInvoke? syncInvoke = handler.Target as ISynchronizeInvoke;
-                            if (syncInvoke != null && syncInvoke.InvokeRequired)
-                                syncInvoke.Invoke(handler, [this, context.Request.RawUrl, strPayload, res]);
-                            else
-                                handler.DynamicInvoke([this, context.Request.RawUrl, strPayload, res]);
+                            foreach (Delegate handler in delegates)
+                            {
+                                ISynchronizeInvoke? syncInvoke = handler.Target as ISynchronizeInvoke;
+                                if (syncInvoke != null && syncInvoke.InvokeRequired)
+                                    syncInvoke.Invoke(handler, [this, context.Request.RawUrl, strPayload, res]);
+                                else
+                                    handler.DynamicInvoke([this, context.Request.RawUrl, strPayload, res]);
+                            }
+                        }
+                        catch (Exception)
+                        {
+                            // A handler failed: the request is answered with an error.
+                            res.statuscode = (int)HttpStatusCode.InternalServerError;
                         }
                     }
                 }
@@ -171,8 +180,8 @@ namespace Barcode2WinPro
                     if (listener.IsListening)
                     {
                         listener.Stop();
-                        listener.Close();
                     }
+                    listener.Close();
                 }
 
                 disposed = true;

@@ -10,6 +10,7 @@ namespace Barcode2WinPro.Tests
     {
         private readonly RestServer server = new();
         private readonly HttpClient client = new();
+        private readonly int port;
         private readonly string address;
         private readonly List<string> received = [];
 
@@ -17,7 +18,7 @@ namespace Barcode2WinPro.Tests
         {
             TcpListener probe = new(IPAddress.Loopback, 0);
             probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             address = $"http://127.0.0.1:{port}";
             server.Start(port);
@@ -64,11 +65,27 @@ namespace Barcode2WinPro.Tests
         }
 
         [Fact]
-        public void StopEndsListening()
+        public async Task AHandlerThatThrowsIsAnsweredWithAnErrorAndTheServerGoesOn()
+        {
+            server.RestReceived += (sender, path, content, result) => throw new InvalidOperationException();
+
+            HttpResponseMessage response = await client.PostAsync(address + "/scan", new StringContent("1"));
+            HttpResponseMessage ping = await client.GetAsync(address + "/Ping");
+
+            Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            Assert.Equal("Pong", await ping.Content.ReadAsStringAsync());
+        }
+
+        [Fact]
+        public async Task StopEndsListeningAndStartListensAgain()
         {
             server.Stop();
 
             Assert.False(server.IsListening());
+
+            server.Start(port);
+
+            Assert.Equal("Pong", await client.GetStringAsync(address + "/Ping"));
         }
 
         private class HandlerForm : Form
